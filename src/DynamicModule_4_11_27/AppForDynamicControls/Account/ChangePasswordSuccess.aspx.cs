@@ -1,0 +1,11 @@
+using System;
+
+namespace AppForDynamicControls.Account
+{
+    public partial class ChangePasswordSuccess : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

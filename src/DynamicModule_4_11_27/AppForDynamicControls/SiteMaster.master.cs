@@ -1,0 +1,17 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace MDMReferanceDataViwer
+{
+    public partial class SiteMaster : System.Web.UI.MasterPage
+    {      
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+    }
+}
