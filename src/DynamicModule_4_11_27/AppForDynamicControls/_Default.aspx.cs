@@ -392,6 +392,7 @@ namespace MDMReferanceDataViwer
             }
 
 
+            catch (System.Threading.ThreadAbortException) { throw; }  // Response.End: Mono does not always re-throw it out of the catch-all below
             catch { }
         }
 
