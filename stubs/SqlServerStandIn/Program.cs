@@ -57,7 +57,10 @@ namespace SqlServerStandIn
                     else if (type == 0x10)
                         Send(stream, LoginResponse());
                     else if (type == 0x01)
-                        Send(stream, RunBatch(Encoding.Unicode.GetString(message, BitConverter.ToInt32(message, 0), message.Length - BitConverter.ToInt32(message, 0))));
+                    {
+                        int headers = BitConverter.ToInt32(message, 0);   // ALL_HEADERS' total length
+                        Send(stream, RunBatch(Encoding.Unicode.GetString(message, headers, message.Length - headers)));
+                    }
                     else
                         Send(stream, Error("The SQL Server stand-in takes SQL batches only (packet type " + type + ")."));
                 }
@@ -100,8 +103,7 @@ namespace SqlServerStandIn
                 int length = Math.Min(chunk, data.Length - offset);
                 bool last = offset + length >= data.Length;
                 byte[] packet = new byte[length + 8];
-                byte[] header = { 0x04, (byte)(last ? 0x01 : 0x00), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, packetId++, 0 };
-                header.CopyTo(packet, 0);
+                new byte[] { 0x04, (byte)(last ? 0x01 : 0x00), (byte)((length + 8) >> 8), (byte)(length + 8), 0, 0, packetId++, 0 }.CopyTo(packet, 0);
                 Array.Copy(data, offset, packet, 8, length);
                 stream.Write(packet, 0, packet.Length);
             }
@@ -133,9 +135,7 @@ namespace SqlServerStandIn
             body.ShortText("SQL Server stand-in");
             body.Bytes(new byte[] { 12, 0, 0, 0 });               // program version
             TokenWriter tokens = new TokenWriter();
-            tokens.Byte(0xAD);
-            tokens.UShort(body.Length);
-            tokens.Bytes(body.ToArray());
+            tokens.Token(0xAD, body);
             tokens.Done(0, 0, 0);
             return tokens.ToArray();
         }
@@ -228,9 +228,7 @@ namespace SqlServerStandIn
             body.ShortText("");
             body.Int(1);                     // line number
             TokenWriter tokens = new TokenWriter();
-            tokens.Byte(0xAA);
-            tokens.UShort(body.Length);
-            tokens.Bytes(body.ToArray());
+            tokens.Token(0xAA, body);
             tokens.Done(DoneError, 0, 0);
             return tokens.ToArray();
         }
@@ -246,6 +244,14 @@ namespace SqlServerStandIn
             public void UShort(int value) { Bytes(BitConverter.GetBytes((ushort)value)); }
             public void Int(int value) { Bytes(BitConverter.GetBytes(value)); }
             public void Long(long value) { Bytes(BitConverter.GetBytes(value)); }
+
+            // A token whose body is prefixed with its length.
+            public void Token(byte type, TokenWriter body)
+            {
+                Byte(type);
+                UShort(body.Length);
+                Bytes(body.ToArray());
+            }
 
             public void ShortText(string value)
             {
