@@ -40,6 +40,9 @@ namespace AppForDynamicControls.Tests
             string user = NewUserName();
             Assert.Equal("/About.aspx", Register(user, "?ReturnUrl=%2fAbout.aspx").Path);
 
+            // A return address on another site is not followed: the user goes to the default page.
+            Assert.Equal(Site.Address + "/", Register(NewUserName(), "?ReturnUrl=http%3a%2f%2flocalhost%3a8080%2fAbout.aspx").Response.RequestMessage.RequestUri.ToString());
+
             Browser again = Register(user);
             Assert.Equal("/Account/Register.aspx", again.Path);
             Assert.Contains("Please enter a different user name.", again.Html);

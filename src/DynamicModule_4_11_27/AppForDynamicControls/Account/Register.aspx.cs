@@ -15,11 +15,17 @@ namespace AppForDynamicControls.Account
             FormsAuthentication.SetAuthCookie(RegisterUser.UserName, false /* createPersistentCookie */);
 
             string continueUrl = RegisterUser.ContinueDestinationPageUrl;
-            if (String.IsNullOrEmpty(continueUrl))
+            if (String.IsNullOrEmpty(continueUrl) || !IsLocalUrl(continueUrl))
             {
                 continueUrl = "~/";
             }
             Response.Redirect(continueUrl);
+        }
+
+        // A return address of this site: "~/..." or "/...", but not "//host" or "/\host", which browsers read as another site.
+        private static bool IsLocalUrl(string url)
+        {
+            return url.StartsWith("~/") || (url.StartsWith("/") && !url.StartsWith("//") && !url.StartsWith("/\\"));
         }
     }
 }
