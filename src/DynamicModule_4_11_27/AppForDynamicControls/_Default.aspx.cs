@@ -80,7 +80,7 @@ namespace MDMReferanceDataViwer
                     string vColumnList = filterQuery.Remove(lastindexOfFrom).Replace("SELECT", "");// get All columns part from the stringBuilder query
 
                     // Count number of column in the query part
-                    int TotalColumnCount = CountStringOccurrences(filterQuery, ",");
+                    int TotalColumnCount = CountStringOccurrences(vColumnList, ",");
 
                     if (TotalColumnCount > 0)
                     {

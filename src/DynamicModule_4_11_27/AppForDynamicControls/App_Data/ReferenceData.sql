@@ -8,7 +8,7 @@ CREATE TABLE REFTABLES (
 
 INSERT INTO REFTABLES (TABLENAMEDESC, FILTERQUERY) VALUES
 ('COUNTRY', 'SELECT CountryCode "Code", CountryName "Name", Region "Region", Population "Population" FROM COUNTRY'),
-('CURRENCY', 'SELECT c.CurrencyCode "Code", c.CurrencyName "Currency", c.CountryCode "Country" FROM CURRENCY c WHERE c.Active = 1 ORDER BY c.CurrencyCode'),
+('CURRENCY', 'SELECT c.CurrencyCode "Code", c.CurrencyName "Currency", c.CountryCode "Country" FROM CURRENCY c WHERE c.Active = 1 ORDER BY c.CurrencyCode, c.CountryCode'),
 ('PORT', 'SELECT PortCode "Code", PortName "Port", CountryCode "Country", City "City", PortType "Type", Berths "Berths", DepthMetres "Depth", TimeZone "Zone", Status "Status" FROM PORT');
 
 CREATE TABLE COUNTRY (
