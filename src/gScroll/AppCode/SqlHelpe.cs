@@ -191,7 +191,8 @@ public class SqlHelpe
             iNumRows = ObjSqlCommand.ExecuteNonQuery();
 
 
-            CloseConnection();
+            if (ObjTransaction == null)
+                CloseConnection();
             return iNumRows;
 
         }
@@ -205,7 +206,8 @@ public class SqlHelpe
         }
         finally
         {
-            CloseConnection();
+            if (ObjTransaction == null)
+                CloseConnection();
         }
     }
 
@@ -256,7 +258,8 @@ public class SqlHelpe
         }
         finally
         {
-            CloseConnection();
+            if (ObjTransaction == null)
+                CloseConnection();
         }
 	}
 
@@ -391,7 +394,8 @@ public class SqlHelpe
         }
         finally
         {
-            CloseConnection();
+            if (ObjTransaction == null)
+                CloseConnection();
         }
 	}
 
@@ -424,7 +428,8 @@ public class SqlHelpe
         }
         finally
         {
-            CloseConnection();
+            if (ObjTransaction == null)
+                CloseConnection();
         }
     }
 
@@ -433,6 +438,8 @@ public class SqlHelpe
 	{
         try
         {
+            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+                OpenConnection();
             ObjTransaction = ObjSqlConnection.BeginTransaction(_IsolationLevel);
         }
         catch (Exception e)
@@ -444,6 +451,8 @@ public class SqlHelpe
     {
         try
         {
+            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+                OpenConnection();
             ObjTransaction = ObjSqlConnection.BeginTransaction();
         }
         catch (Exception e)
@@ -464,6 +473,8 @@ public class SqlHelpe
         finally
         {
             ObjTransaction.Dispose();
+            ObjTransaction = null;
+            CloseConnection();
         }
 	}
 	public void CommitTrans()
@@ -479,6 +490,8 @@ public class SqlHelpe
         finally
         {
             ObjTransaction.Dispose();
+            ObjTransaction = null;
+            CloseConnection();
         }
 	}
 
