@@ -103,7 +103,7 @@ public class SqlHelpe
 	{
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             DataSet ds = new DataSet();
 
@@ -140,7 +140,7 @@ public class SqlHelpe
     {
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             DataSet ds = new DataSet();
 
@@ -177,7 +177,7 @@ public class SqlHelpe
         try
         {
             int iNumRows;
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
 
             ObjSqlCommand = new SqlCommand();
@@ -220,7 +220,7 @@ public class SqlHelpe
 	{
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             IEnumerator oParams = oParameterList.GetEnumerator();
             DataSet ds = new DataSet();
@@ -273,7 +273,7 @@ public class SqlHelpe
 	{
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
 
             IEnumerator oParams = oParameterList.GetEnumerator();
@@ -325,7 +325,7 @@ public class SqlHelpe
     {
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             DataSet ds = new DataSet();
 
@@ -366,7 +366,7 @@ public class SqlHelpe
 		IEnumerator myEnumerator = oParameterList.GetEnumerator();
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             ObjSqlCommand = new SqlCommand();
             ObjSqlCommand.Connection = ObjSqlConnection;
@@ -407,7 +407,7 @@ public class SqlHelpe
     {
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             ObjSqlCommand = new SqlCommand();
             ObjSqlCommand.Connection = ObjSqlConnection;
@@ -438,7 +438,7 @@ public class SqlHelpe
 	{
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             ObjTransaction = ObjSqlConnection.BeginTransaction(_IsolationLevel);
         }
@@ -451,7 +451,7 @@ public class SqlHelpe
     {
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             ObjTransaction = ObjSqlConnection.BeginTransaction();
         }
@@ -500,7 +500,7 @@ public class SqlHelpe
 	{
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
 
             ObjSqlCommand = new SqlCommand();
@@ -530,7 +530,7 @@ public class SqlHelpe
     {
         try
         {
-            if (!(ObjSqlConnection != null) || !(ObjSqlConnection.State != ConnectionState.Closed))
+            if (ObjSqlConnection == null || ObjSqlConnection.State == ConnectionState.Closed)
                 OpenConnection();
             DataSet ds = new DataSet();
 
