@@ -377,7 +377,6 @@ public class SqlHelpe
 
             while (myEnumerator.MoveNext())
             {
-                SqlParameter item = (SqlParameter)myEnumerator.Current;
                 ObjSqlCommand.Parameters.Add((SqlParameter)myEnumerator.Current);
             }
 
