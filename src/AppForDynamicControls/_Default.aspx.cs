@@ -179,8 +179,7 @@ namespace MDMReferanceDataViwer
 
                         if (StringArray == null)
                         {
-                            string FilerQuery = lstTables.SelectedValue.ToString();
-                            ViewState["FilerQuery"] = FilerQuery.Trim().ToString();
+                            ViewState["FilerQuery"] = lstTables.SelectedValue.Trim();
                             bindDayanamicGrid();      // Assign default list value as filter query 
                         }
 
@@ -224,8 +223,7 @@ namespace MDMReferanceDataViwer
                                 else // if no filter value then lookup Query will be  <<BindLookUpQuery>> assigned as filter query
 
                                 {
-                                    string FilerQuery = lstTables.SelectedValue.ToString();
-                                    ViewState["FilerQuery"] = FilerQuery.Trim().ToString();
+                                    ViewState["FilerQuery"] = lstTables.SelectedValue.Trim();
                                     bindDayanamicGrid();
                                 }
 
@@ -261,8 +259,7 @@ namespace MDMReferanceDataViwer
                                 else
                                 {
 
-                                    string FilerQuery = lstTables.SelectedValue.ToString();
-                                    ViewState["FilerQuery"] = FilerQuery.Trim().ToString();
+                                    ViewState["FilerQuery"] = lstTables.SelectedValue.Trim();
                                     bindDayanamicGrid();
                                 }
                             }
@@ -777,9 +774,8 @@ namespace MDMReferanceDataViwer
             else
             {
 
-                int temp = lstTables.SelectedValue.ToString().IndexOf("$$");
-                string FilerQuery = lstTables.SelectedValue.ToString().Substring(0, temp);
-                ViewState["FilerQuery"] = FilerQuery;
+                int temp = lstTables.SelectedValue.IndexOf("$$");
+                ViewState["FilerQuery"] = lstTables.SelectedValue.Substring(0, temp);
                 bindDayanamicGrid();
 
             }
