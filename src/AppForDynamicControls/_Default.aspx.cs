@@ -39,7 +39,7 @@ namespace MDMReferanceDataViwer
             {
                 try
                 {
-                    ViewState["MainQuery"] = System.Configuration.ConfigurationManager.AppSettings["MainQuery"].ToString();
+                    ViewState["MainQuery"] = System.Configuration.ConfigurationManager.AppSettings["MainQuery"];
 
                     BindListControl();
 
@@ -72,7 +72,7 @@ namespace MDMReferanceDataViwer
                 {
                 if (lstTables.SelectedIndex >= 0)
                 {
-                    string filterQuery = lstTables.SelectedValue.ToString();
+                    string filterQuery = lstTables.SelectedValue;
 
                     int lastindexOfFrom = filterQuery.Trim().ToUpper().LastIndexOf("FROM");
 
@@ -284,7 +284,7 @@ namespace MDMReferanceDataViwer
                             lblTableName.Visible = true;
 
                             string tableName = lstTables.SelectedItem.ToString();
-                            lblTableName.Text = "  **  " + tableName.ToString().ToString() + " TABLE  **  ";
+                            lblTableName.Text = "  **  " + tableName + " TABLE  **  ";
                         }
 
                     }
@@ -510,7 +510,7 @@ namespace MDMReferanceDataViwer
         {
             int lastindexOfFrom;
 
-            string vColumnList = lstTables.SelectedValue.ToString();
+            string vColumnList = lstTables.SelectedValue;
 
             string[,] sArray;
 
@@ -540,8 +540,8 @@ namespace MDMReferanceDataViwer
                     else
                     {
                         //found which don't have label assigned
-                        sArray[inti, 0] = vColumnArray[inti].ToString().Trim();
-                        sArray[inti, 1] = vColumnArray[inti].ToString().Replace("\"", "").Trim();
+                        sArray[inti, 0] = vColumnArray[inti].Trim();
+                        sArray[inti, 1] = vColumnArray[inti].Replace("\"", "").Trim();
 
                     }
                 }
@@ -563,8 +563,8 @@ namespace MDMReferanceDataViwer
                 else
                 {
                     //found which don't have label assigned
-                    sArray[0, 0] = vColumnList.ToString().Trim();
-                    sArray[0, 1] = vColumnList.ToString().Replace("\"", "").Trim();
+                    sArray[0, 0] = vColumnList.Trim();
+                    sArray[0, 1] = vColumnList.Replace("\"", "").Trim();
                 }
             }
 
@@ -679,7 +679,7 @@ namespace MDMReferanceDataViwer
                         colLbl1.CssClass = "captions";
                         colLbl1.Width = 130;
                         colLbl1.ID = "Lable_" + j + "Col_" + r;
-                        colLbl1.Text = sArray[k, 1].ToString();
+                        colLbl1.Text = sArray[k, 1];
 
                         TextBox colTxt = new TextBox();
                         colTxt.ID = sArray[k, 0];
@@ -714,7 +714,7 @@ namespace MDMReferanceDataViwer
                 int I = whereQuery.LastIndexOf("OR");
                 whereQuery = I > 0 ? whereQuery.Substring(0, I) : null;
 
-                string vColumnList = lstTables.SelectedValue.ToString();
+                string vColumnList = lstTables.SelectedValue;
 
 
                 // Split query from where andorder by query  
@@ -806,7 +806,7 @@ namespace MDMReferanceDataViwer
             }
             else
             {
-                string agreementAssets = lstTables.SelectedValue.ToString();
+                string agreementAssets = lstTables.SelectedValue;
                 ds = objsqlhelper.ExecuteSelectQuery(agreementAssets);
             }
 
