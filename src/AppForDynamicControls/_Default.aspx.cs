@@ -205,10 +205,7 @@ namespace MDMReferanceDataViwer
                                     // No need to check the null value for textbox
                                     if (string.IsNullOrEmpty(Txt.Text) == false)
                                     {
-                                        string sText = null;
-
-                                        sText = Txt.ID + " Like '%" + Txt.Text.Trim().Replace("'", "''") + "%' OR ";
-                                        whereQuery += sText;
+                                        whereQuery += Txt.ID + " Like '%" + Txt.Text.Trim().Replace("'", "''") + "%' OR ";
                                     }
 
                                 }
@@ -240,10 +237,7 @@ namespace MDMReferanceDataViwer
                                         Txt = (TextBox)PlaceHolder1.FindControl("txt_" + i);
                                         if (string.IsNullOrEmpty(Txt.Text) == false)
                                         {
-                                            string sText = null;
-
-                                            sText = ddl.SelectedValue + " Like '%" + Txt.Text.Trim().Replace("'", "''") + "%' OR ";
-                                            whereQuery += sText;
+                                            whereQuery += ddl.SelectedValue + " Like '%" + Txt.Text.Trim().Replace("'", "''") + "%' OR ";
                                         }
                                     }
                                 }
@@ -800,14 +794,12 @@ namespace MDMReferanceDataViwer
 
             if (!string.IsNullOrEmpty(ViewState["FilerQuery"].ToString()))
             {
-                string agreementAssets = ViewState["FilerQuery"].ToString();
-                ds = objsqlhelper.ExecuteSelectQuery(agreementAssets);
+                ds = objsqlhelper.ExecuteSelectQuery(ViewState["FilerQuery"].ToString());
 
             }
             else
             {
-                string agreementAssets = lstTables.SelectedValue;
-                ds = objsqlhelper.ExecuteSelectQuery(agreementAssets);
+                ds = objsqlhelper.ExecuteSelectQuery(lstTables.SelectedValue);
             }
 
             TotalRowsNum = ds.Tables[0].Rows.Count;
