@@ -339,9 +339,7 @@ namespace MDMReferanceDataViwer
             //// Create a dataset which will hold the data extracted from the db 
             DataSet ds = new DataSet();
 
-            string vSqlSelSQl = ViewState["MainQuery"].ToString();
-
-            ds = objsqlhelper.ExecuteSelectQuery(vSqlSelSQl);
+            ds = objsqlhelper.ExecuteSelectQuery(ViewState["MainQuery"].ToString());
 
             lstTables.DataSource = ds.Tables[0];
 
@@ -390,8 +388,7 @@ namespace MDMReferanceDataViwer
         public String TestSpecial(string des)
         {
             char[] charArray = "!@#$%^&*(){}[]\"_+<>?/".ToCharArray();
-            string testValue = des;
-            foreach (char c in testValue)
+            foreach (char c in des)
             {
                 if (Array.IndexOf(charArray, c) != -1)
                 {
@@ -596,10 +593,9 @@ namespace MDMReferanceDataViwer
             if (columnCount > 8)
             {
 
-                double roundRow = 2;
+                int roundRows = 2;
                 int k = 0;
 
-                int roundRows = (int)roundRow;
                 Table tbl = new Table(); tbl.ID = "Table1";
 
                 PlaceHolder1.Controls.Add(tbl);
@@ -653,15 +649,14 @@ namespace MDMReferanceDataViwer
             else
             {
 
-                double roundFigure = System.Math.Ceiling(Convert.ToDouble(columnCount) / Convert.ToDouble(4));
+                int roundRows = (int)System.Math.Ceiling(Convert.ToDouble(columnCount) / Convert.ToDouble(4));
                 int k = 0;
 
-                int roundFigure1 = (int)roundFigure;
                 Table tbl = new Table(); tbl.ID = "Table1";
 
                 PlaceHolder1.Controls.Add(tbl);
 
-                for (int j = 0; j < roundFigure1; j++)
+                for (int j = 0; j < roundRows; j++)
                 {
                     TableRow vRow1 = new TableRow();
 
