@@ -763,8 +763,8 @@ namespace MDMReferanceDataViwer
             else
             {
 
-                int temp = lstTables.SelectedValue.IndexOf("$$");
-                ViewState["FilerQuery"] = lstTables.SelectedValue.Substring(0, temp);
+                int markerIndex = lstTables.SelectedValue.IndexOf("$$");
+                ViewState["FilerQuery"] = lstTables.SelectedValue.Substring(0, markerIndex);
                 bindDayanamicGrid();
 
             }
