@@ -53,7 +53,7 @@ namespace MDMReferanceDataViwer
                 catch (Exception be)   // To handle error when querying the reference data
                 {
 
-                    if (be is System.Runtime.InteropServices.ExternalException && ((System.Runtime.InteropServices.ExternalException)be).ErrorCode == -2146232008)
+                    if (be is System.Runtime.InteropServices.ExternalException externalException && externalException.ErrorCode == -2146232008)
                     {
                         tdalter.Visible = false; 
                         lblAlertMsg.Visible = true;
